@@ -1,22 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// Abstracts the banner ad backend so AdManager can run in the editor with a no-op provider and on
-/// device through the Android activity.
-/// </summary>
-public interface AdProvider {
-	void SetListenerName(string name);
-	void SetTesting(bool testing);
-	void SetUseLocation(bool useLocation);
-	void SetAnchor(int anchor);
-	void SetUseBirthday(bool enabled, int day, int month, int year);
-	void SetUseGender(bool enabled, int gender);
-	void RequestAd();
-	void CancelAd();
-	void ShowAd();
-	void HideAd();
-}
-
 /**
  * For Android banner ad display, see:
  *   http://code.google.com/mobile/ads/docs/android/banner.html

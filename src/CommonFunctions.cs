@@ -67,7 +67,7 @@ public class CommonFunctions
 
     public static string GeneratePercentCompletePhrases( float percComplete )
     {
-        string template = LangUtil.phrases[( int )Phrases.CAMPAIGN_SELECT_PROGRESS];
+        string template = LangUtil.phrases[( int )Phrases.COMPLETE];
         string percentCompleteString = CommonFunctions.GeneratePercentCompleteString( percComplete );
 
         // Every lowercase x in the translated template is replaced, not just a placeholder token.

@@ -88,7 +88,7 @@ using UnityEngine;
 			AdManager.Instance.ListenerName = "Game HUD";
 			AdManager.Instance.Enabled = GlobalSettings.Instance.requestAds;
 			AdManager.Instance.Testing = false;
-			AdManager.Instance.Anchor = UserData.Instance.GetBoolOption("HUD_ON_TOP") ? TextAnchor.UpperCenter : TextAnchor.UpperLeft;			
+			AdManager.Instance.Anchor = UserData.Instance.GetBoolOption("HUD_ON_TOP") ? AdManager.BOTTOM : AdManager.TOP;			
 			
 			tikiMan.ForceState(TikiMan.TikiState.Stretch);			
 		}

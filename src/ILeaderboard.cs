@@ -62,9 +62,12 @@ public class ILeaderboard
 	public virtual void Initialize(){
 		// With no platform there is nothing to fetch, so the board is ready at once.
 		isReady = true;
+		SocialMedia.Instance.OnLeaderboardReady();
 	}
 	
 	public virtual void UpdateLeaderboard( PageType pt, int page ){
+		currPageType = pt;
+		this.page = page;
 		GameObject guiComponents = GameObject.Find( "GUI Components" );
 		if( guiComponents == null ){
 			return;	

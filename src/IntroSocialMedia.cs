@@ -53,9 +53,9 @@ public class IntroSocialMedia : MonoBehaviour
             }
         }
 
-        // NONE means the player has never answered the prompt, so it is shown. Any stored choice,
+        // UNDEFINED means the player has never answered the prompt, so it is shown. Any stored choice,
         // including a decline, skips straight to starting social media.
-        if (UserData.Instance.GetIntOption("SOCIAL_MEDIA_PLATFORM") == (int)SocialMedia.PlatformType.NONE)
+        if (UserData.Instance.GetIntOption("SOCIAL_MEDIA_PLATFORM") == (int)SocialMedia.PlatformType.UNDEFINED)
         {
             prompt.SetActiveRecursively(true);
             prompt2.SetActiveRecursively(false);
@@ -107,21 +107,21 @@ public class IntroSocialMedia : MonoBehaviour
 
 	private void OnEnableFeint()
 	{
-        UserData.Instance.SetIntOption("SOCIAL_MEDIA_PLATFORM", (int)SocialMedia.PlatformType.FEINT);
+        UserData.Instance.SetIntOption("SOCIAL_MEDIA_PLATFORM", (int)SocialMedia.PlatformType.OPEN_FEINT);
         StartSocialMediaDelay();
 	}
 
     private void OnEnableGameCenter()
     {
-        UserData.Instance.SetIntOption("SOCIAL_MEDIA_PLATFORM", (int)SocialMedia.PlatformType.GAMECENTER);
+        UserData.Instance.SetIntOption("SOCIAL_MEDIA_PLATFORM", (int)SocialMedia.PlatformType.GAME_CENTER);
         StartSocialMediaDelay();
     }
 
 	private void OnIgnoreFeint()
 	{
-        // Storing INVALID records the decline, so the prompt check in Start will not show the
+        // Storing NONE records the decline, so the prompt check in Start will not show the
         // prompt again on later launches.
-        UserData.Instance.SetIntOption("SOCIAL_MEDIA_PLATFORM", (int)SocialMedia.PlatformType.INVALID);
+        UserData.Instance.SetIntOption("SOCIAL_MEDIA_PLATFORM", (int)SocialMedia.PlatformType.NONE);
         StartSocialMediaDelay();
 	}
 
@@ -129,7 +129,7 @@ public class IntroSocialMedia : MonoBehaviour
 	{
         // Cancelling also counts as a decline. It then goes straight to the menu without waiting
         // for initialization.
-        UserData.Instance.SetIntOption("SOCIAL_MEDIA_PLATFORM", (int)SocialMedia.PlatformType.INVALID);
+        UserData.Instance.SetIntOption("SOCIAL_MEDIA_PLATFORM", (int)SocialMedia.PlatformType.NONE);
 		waitForLogin = false;
         LoadGame();
     }
@@ -161,7 +161,7 @@ public class IntroSocialMedia : MonoBehaviour
 
         // Both a decline and an unanswered choice initialize without login. Only a chosen platform
         // asks Init to log in.
-        if (userOpt == (int)SocialMedia.PlatformType.INVALID || userOpt == (int)SocialMedia.PlatformType.NONE)
+        if (userOpt == (int)SocialMedia.PlatformType.NONE || userOpt == (int)SocialMedia.PlatformType.UNDEFINED)
         {
 			Debug.Log ("StartSocialMedia - User Should Not Log In");
             waitForLogin = false;
@@ -181,7 +181,7 @@ public class IntroSocialMedia : MonoBehaviour
         isInitialized = true;
 
         //Check for decline and set approval
-        if (UserData.Instance.GetIntOption("SOCIAL_MEDIA_PLATFORM") == (int)SocialMedia.PlatformType.INVALID)
+        if (UserData.Instance.GetIntOption("SOCIAL_MEDIA_PLATFORM") == (int)SocialMedia.PlatformType.NONE)
         {
             Debug.Log("User declined social media. Setting approval to false");
             SocialMedia.Instance.UserDeclinedSocialMedia();

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Explosive : MonoBehaviour {
+	public float explosionForce;
+	public float explosionRadius;
+	
+	public void Reset() {
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class GameIntro : MonoBehaviour {
+	public void Activate(LevelData level) {
+	}
+	
+	public void Deactivate() {
+	}
+}
