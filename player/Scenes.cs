@@ -7,6 +7,13 @@ public static class Scenes
 	public static void RegisterAll()
 	{
 		Host.RegisterScene("Intro", IntroScene.Build);
+		Host.RegisterScene("LevelEditor", LevelEditorScene);
+	}
+
+	static void LevelEditorScene()
+	{
+		UiManager();
+		LevelScenes.NullScene();
 	}
 
 	public static GameObject Make(string name, Transform parent)
