@@ -7,6 +7,11 @@ public static class Scenes
 	public static void RegisterAll()
 	{
 		Host.RegisterScene("Intro", IntroScene.Build);
+		Host.RegisterScene("IntroSocialMedia", MenuScenes.BuildSocialPrompt);
+		Host.RegisterScene("MainMenu", MenuScenes.BuildMainMenu);
+		Host.RegisterScene("Instructions", MenuScenes.BuildInstructions);
+		Host.RegisterScene("Achievements", MenuScenes.BuildAchievements);
+		Host.RegisterScene("Leaderboard", MenuScenes.BuildLeaderboard);
 	}
 
 	public static GameObject Make(string name, Transform parent)
