@@ -8,6 +8,11 @@ public static class Scenes
 	{
 		Host.RegisterScene("Intro", IntroScene.Build);
 		Host.RegisterScene("LevelEditor", LevelEditorScene);
+		Host.RegisterScene("IntroSocialMedia", MenuScenes.BuildSocialPrompt);
+		Host.RegisterScene("MainMenu", MenuScenes.BuildMainMenu);
+		Host.RegisterScene("Instructions", MenuScenes.BuildInstructions);
+		Host.RegisterScene("Achievements", MenuScenes.BuildAchievements);
+		Host.RegisterScene("Leaderboard", MenuScenes.BuildLeaderboard);
 	}
 
 	static void LevelEditorScene()
