@@ -17,6 +17,8 @@ public static class Program
 		{
 			if (args[i] == "--prefs")
 				prefs = args[i + 1];
+			if (args[i] == "--layout")
+				LevelScenes.layout = int.Parse(args[i + 1]);
 		}
 
 		Start(prefs);

@@ -14,6 +14,7 @@ public static class Scenes
 	{
 		UiManager();
 		LevelScenes.NullScene();
+		LevelScenes.EditorObjects();
 	}
 
 	public static GameObject Make(string name, Transform parent)

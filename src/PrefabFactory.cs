@@ -42,7 +42,12 @@ public class PrefabFactory : MonoBehaviour {
 		return copy;
 	}
 	
+	/// <summary>
+	/// Decal prefabs are Placeable; on a block the decal is tagged Decal, so the block's record
+	/// carries it by id instead of a Placeable record of its own.
+	/// </summary>
 	public void SetDecal(GameObject block, GameObject decal) {
+		decal.tag = LevelFormat.DECAL;
 		decal.transform.parent = block.transform;
 		decal.transform.localPosition = Vector3.zero;
 		decal.transform.localRotation = Quaternion.identity;
