@@ -108,6 +108,7 @@ public class LevelTests
 		NullScene();
 		LevelFormat fmt = new LevelFormat();
 		fmt.InitRead(File.ReadAllBytes(file));
+		File.Delete(file);
 		LevelFormat.OpenLevel(fmt);
 		Host.RunFrames(1);
 		Assert.Equal(editor, Describe());
