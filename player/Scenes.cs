@@ -19,6 +19,7 @@ public static class Scenes
 	{
 		UiManager();
 		LevelScenes.NullScene();
+		LevelScenes.EditorObjects();
 	}
 
 	public static GameObject Make(string name, Transform parent)
