@@ -8,6 +8,7 @@ public static class Scenes
 	{
 		Host.RegisterScene("Intro", IntroScene.Build);
 		Host.RegisterScene("LevelEditor", LevelEditorScene);
+		Host.RegisterScene("Game", GameScene.Build);
 	}
 
 	static void LevelEditorScene()
