@@ -45,6 +45,7 @@ public class LevelManager : MonoBehaviour {
 	private float _restTimer;
 	private float _weightlessTimer;
 	private bool _gotWeightless;
+	private bool _crateSeen;
 	
 	private Triggerable[] _triggerables;
 	private Explosive[] _explosives;
@@ -120,6 +121,7 @@ public class LevelManager : MonoBehaviour {
 		success = false;
 		failType = FailType.None;
 		perfection = true;
+		_crateSeen = false;
 		_restTimer = 0;
 		_weightlessTimer = 0;
 		_gotWeightless = false;
@@ -174,9 +176,12 @@ public class LevelManager : MonoBehaviour {
 			return;
 		}
 		
+		// The sensor reads false from a restart until the next physics step, so only a crate that
+		// was seen inside and then is not counts as having left.
 		Platform platform = _platform.GetComponent<Platform>();
-
-		if(!platform.CrateInside) {
+		if(platform.CrateInside) {
+			_crateSeen = true;
+		} else if(_crateSeen) {
 			perfection = false;
 		}
 		
