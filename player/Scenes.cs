@@ -13,6 +13,7 @@ public static class Scenes
 		Host.RegisterScene("Instructions", MenuScenes.BuildInstructions);
 		Host.RegisterScene("Achievements", MenuScenes.BuildAchievements);
 		Host.RegisterScene("Leaderboard", MenuScenes.BuildLeaderboard);
+		Host.RegisterScene("Game", GameScene.Build);
 	}
 
 	static void LevelEditorScene()

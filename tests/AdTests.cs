@@ -46,6 +46,7 @@ public class AdTests
 	{
 		ComponentStage.Load(delegate { });
 		AdManager ads = AdManager.Instance;
+		ads.Enabled = true;
 		string[] log = Logged(delegate
 		{
 			ads.ListenerName = "GameStateGUI";
