@@ -95,4 +95,22 @@ public class MenuRuleTests
 		AudioManager.Instance.sfxEnabled = true;
 		Assert.False(effects.mute);
 	}
+
+	[Fact]
+	public void LeaderboardSaysSoWhenTheNetworkIsOff()
+	{
+		InProcess.Start();
+		Host.networkOnline = false;
+		try
+		{
+			Host.LoadScene("Leaderboard");
+			Host.RunFrames(3);
+			Assert.Equal("NO INTERNET CONNECTION", GameObject.Find("Status").GetComponent<SpriteText>().Text);
+			Assert.Null(GameObject.Find("All-Time Tab"));
+		}
+		finally
+		{
+			Host.networkOnline = true;
+		}
+	}
 }

@@ -1,13 +1,11 @@
 // Part of the stand-in replacement for the EZ GUI library, written from this project's callers.
-// A text label: holds its text, font, size and colour.
+// A text label: holds its text, size and colour.
 using UnityEngine;
 
 public class SpriteText : MonoBehaviour
 {
 	public float characterSize = 1f;
 	public Color color = Color.white;
-	public TextAsset font;
-	public Material fontMaterial;
 
 	[SerializeField]
 	string _text = string.Empty;
@@ -19,10 +17,9 @@ public class SpriteText : MonoBehaviour
 		set { _text = value == null ? string.Empty : value; }
 	}
 
+	// Nothing is drawn, so the font is not kept.
 	public void SetFont(TextAsset newFont, Material mat)
 	{
-		font = newFont;
-		fontMaterial = mat;
 	}
 
 	public void SetColor(Color c)

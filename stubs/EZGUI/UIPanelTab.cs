@@ -16,11 +16,6 @@ public class UIPanelTab : AutoSpriteControlBase
 		set { _value = value; }
 	}
 
-	public int StateNum
-	{
-		get { return _state; }
-	}
-
 	public void SetState(int s)
 	{
 		_state = s;

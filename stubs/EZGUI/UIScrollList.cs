@@ -42,12 +42,6 @@ public class UIScrollList : MonoBehaviour
 		get { return _items.Count; }
 	}
 
-	// 0 at the top, 1 at the bottom.
-	public float ScrollPosition
-	{
-		get { return _scrollPosition; }
-	}
-
 	// -1 when none is selected.
 	public int SelectedIndex
 	{

@@ -9,11 +9,6 @@ public class UIStateToggleBtn : AutoSpriteControlBase
 	[SerializeField]
 	int _state;
 
-	public int StateNum
-	{
-		get { return _state; }
-	}
-
 	public void SetToggleState(int s)
 	{
 		if (s < 0 || s >= stateCount)

@@ -358,12 +358,6 @@ namespace UnityEngine
 				co.atEndOfFrame = true;
 		}
 
-		public static IEnumerator InvokeLater(MonoBehaviour mb, string name, float time)
-		{
-			yield return new WaitForSeconds(time);
-			Call(mb, name, null);
-		}
-
 		static void RunCoroutines(bool endOfFrame)
 		{
 			foreach (GameObject go in SceneObjects())
@@ -474,12 +468,6 @@ namespace UnityEngine
 			SendMessage(go, name, value, false);
 			foreach (Transform child in go.transform.ChildrenCopy())
 				SendToTree(child.gameObject, name, value);
-		}
-
-		public static void SendToAll(string name, object value)
-		{
-			foreach (GameObject go in SceneObjects())
-				SendMessage(go, name, value, false);
 		}
 
 		// One frame of 1/60 s, in Unity's order.

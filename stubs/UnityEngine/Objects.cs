@@ -446,11 +446,6 @@ namespace UnityEngine
 				co.done = true;
 			_coroutines.Clear();
 		}
-
-		public void Invoke(string methodName, float time)
-		{
-			StartCoroutine(Engine.InvokeLater(this, methodName, time));
-		}
 	}
 
 	public sealed class Transform : Component, IEnumerable

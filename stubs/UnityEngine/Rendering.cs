@@ -165,7 +165,6 @@ namespace UnityEngine
 
 		public void Play() { _playing = true; }
 		public void Pause() { _playing = false; }
-		public void Stop() { _playing = false; }
 
 		public void PlayOneShot(AudioClip clip)
 		{

@@ -20,8 +20,6 @@ namespace UnityEngine
 		public static float deltaTime { get { return _deltaTime; } }
 		public static float time { get { return _time; } }
 		public static float realtimeSinceStartup { get { return _unscaled; } }
-		public static float fixedDeltaTime { get { return Engine.FixedStep; } }
-		public static int frameCount { get { return _frameCount; } }
 	}
 
 	public enum KeyCode
@@ -51,7 +49,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public Vector2 deltaPosition;
 		public TouchPhase phase;
@@ -311,11 +308,6 @@ namespace UnityEngine
 		public static void Log(object message)
 		{
 			Console.WriteLine(message);
-		}
-
-		public static void LogWarning(object message)
-		{
-			Console.WriteLine("Warning: " + message);
 		}
 
 		public static void LogError(object message)
