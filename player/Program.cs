@@ -58,7 +58,11 @@ public static class Program
 				break;
 			case "hold":
 				string[] hold = arg.Split(' ');
-				Host.HoldKey(Key(hold[0]), float.Parse(hold[1], CultureInfo.InvariantCulture));
+				string[] names = hold[0].Split('+');
+				KeyCode[] keys = new KeyCode[names.Length];
+				for (int i = 0; i < names.Length; i++)
+					keys[i] = Key(names[i]);
+				Host.HoldKeys(float.Parse(hold[1], CultureInfo.InvariantCulture), keys);
 				break;
 			case "tap":
 				Host.Tap();

@@ -206,4 +206,49 @@ public class GameTests
 			Host.adsFill = false;
 		}
 	}
+
+	// The turn after a thrust: positive is counter-clockwise.
+	static float Turn(GameObject platform)
+	{
+		return Mathf.DeltaAngle(0, platform.transform.eulerAngles.z);
+	}
+
+	[Fact]
+	public void ArrowsAndTouchesThrustTheirSideInvertedSwapsAndBothDampTheTurn()
+	{
+		InProcess.Start();
+		Touch left = new Touch();
+		left.position = new Vector2(100, 300);
+		try
+		{
+			foreach (bool inverted in new bool[] { false, true })
+			{
+				UserData.Instance.SetBoolOption("OPTION_INVERTED", inverted);
+				Host.LoadScene("LevelEditor");
+				GameObject platform = GameObject.Find("/Platform");
+				Host.RunSeconds(1);
+
+				Host.HoldKeys(0.3f, KeyCode.RightArrow);
+				Assert.Equal(!inverted, Turn(platform) > 1);
+				Host.PressKey(KeyCode.R);
+				Host.SetTouches(left);
+				Host.RunSeconds(0.3f);
+				Host.SetTouches();
+				Assert.Equal(!inverted, Turn(platform) < -1);
+			}
+
+			Host.PressKey(KeyCode.R);
+			Rigidbody body = GameObject.Find("/Platform").rigidbody;
+			float drag = body.angularDrag;
+			Host.HoldKeys(0.3f, KeyCode.LeftArrow, KeyCode.RightArrow);
+			Assert.Equal(8, body.angularDrag);
+			Host.RunFrames(4);
+			Assert.Equal(drag, body.angularDrag);
+		}
+		finally
+		{
+			UserData.Instance.SetBoolOption("OPTION_INVERTED", false);
+			Host.SetTouches();
+		}
+	}
 }

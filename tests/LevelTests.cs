@@ -46,7 +46,7 @@ public class LevelTests
 		Explosive explosive = Find<Explosive>();
 		Vector3 blockStart = movable.transform.position;
 
-		Host.HoldKey(KeyCode.LeftArrow, 0.5f);
+		Host.HoldKeys(0.5f, KeyCode.LeftArrow);
 		Put("/Platform", 22, 6);
 		Host.RunSeconds(2);
 		Assert.NotEqual(blockStart, movable.transform.position);

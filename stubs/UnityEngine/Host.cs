@@ -55,11 +55,14 @@ namespace UnityEngine
 			RunFrames(1);
 		}
 
-		public static void HoldKey(KeyCode key, float seconds)
+		// The keys held down together while the seconds run.
+		public static void HoldKeys(float seconds, params KeyCode[] keys)
 		{
-			Input.Press(key, true);
+			foreach (KeyCode key in keys)
+				Input.Press(key, true);
 			RunSeconds(seconds);
-			Input.Release(key);
+			foreach (KeyCode key in keys)
+				Input.Release(key);
 		}
 
 		// Fingers held on the screen until the next call (none lifts them).
