@@ -46,5 +46,6 @@ public class StartupTests
 		Host.Tap();
 		Assert.Equal(Color.white, secondLogo.renderer.material.color);
 		Assert.Equal(Color.clear, secondLogo.color);
+		Assert.Equal("IntroSocialMedia", Application.loadedLevelName);
 	}
 }
