@@ -20,13 +20,6 @@ public class EZTransitionList
 		for (int i = 0; i < names.Length; i++)
 			list[i] = new EZTransition(names[i]);
 	}
-
-	public EZTransitionList(int count)
-	{
-		list = new EZTransition[count];
-		for (int i = 0; i < count; i++)
-			list[i] = new EZTransition("Transition " + i);
-	}
 }
 
 public class EZTransition

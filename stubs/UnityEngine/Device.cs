@@ -1,4 +1,5 @@
-// Stand-ins for the device side: the iPhone settings and movie player, and the Android bridge.
+// Stand-ins for the device side: the iPhone settings and movie player, the Android bridge, and
+// (at the end, outside the engine's namespace) the Google analytics plugin, which logs each event.
 // `AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic("currentActivity")` is a
 // stand-in activity that logs every call and answers the social and ad plugin calls as a
 // signed-out player on a network that has no ad to fill (see Host for what a test may change).
@@ -22,23 +23,16 @@ namespace UnityEngine
 
 	public enum iPhoneMovieControlMode
 	{
-		Full,
-		Minimal,
-		CancelOnTouch,
 		Hidden,
 	}
 
 	public enum iPhoneMovieScalingMode
 	{
 		None,
-		AspectFit,
-		AspectFill,
-		Fill,
 	}
 
 	public enum iPhoneKeyboardType
 	{
-		Default,
 	}
 
 	public static class iPhoneSettings

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's player loop: the object registry, the script lifecycle
 // (Awake, OnEnable, Start, FixedUpdate, Update, coroutines, LateUpdate, OnDisable, OnDestroy),
 // SendMessage by method name, scene loading through builders that the host registers, and
-// Destroy at the end of the frame. Only the engine's own code and the Host class call it.
+// Destroy at the end of the frame. Only the engine's own code, the Host class and the EZ GUI
+// stand-in (its transitions' tickers and its control callbacks) call it.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -69,11 +69,6 @@ namespace UnityEngine
 			return base.GetHashCode();
 		}
 
-		public override string ToString()
-		{
-			return name + " (" + GetType().Name + ")";
-		}
-
 		public static Object Instantiate(Object original)
 		{
 			return Cloner.Clone(original);
@@ -139,12 +134,7 @@ namespace UnityEngine
 		Transform _transform;
 
 		public string tag = "Untagged";
-		public int layer;
 		public bool isStatic;
-
-		public GameObject() : this("New Game Object")
-		{
-		}
 
 		public GameObject(string name)
 		{
@@ -155,13 +145,6 @@ namespace UnityEngine
 			Engine.Register(this);
 		}
 
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components)
-				AddComponent(t);
-		}
-
-		public GameObject gameObject { get { return this; } }
 		public Transform transform { get { return _transform; } }
 
 		// Unity 3: the object's own flag. A behaviour runs while its own object is active.
@@ -327,7 +310,6 @@ namespace UnityEngine
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
-		public Animation animation { get { return GetComponent<Animation>(); } }
 	}
 
 	public class Component : Object
@@ -352,26 +334,18 @@ namespace UnityEngine
 		public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return _gameObject.GetComponent<T>(); }
 		public Component GetComponent(string className) { return _gameObject.GetComponent(className); }
-		public Component[] GetComponents(Type type) { return _gameObject.GetComponents(type); }
-		public Component GetComponentInChildren(Type type) { return _gameObject.GetComponentInChildren(type); }
 		public T GetComponentInChildren<T>() where T : Component { return _gameObject.GetComponentInChildren<T>(); }
 		public Component[] GetComponentsInChildren(Type type) { return _gameObject.GetComponentsInChildren(type); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return _gameObject.GetComponentsInChildren(type, includeInactive); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return _gameObject.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
 
-		public void SendMessage(string methodName) { _gameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { _gameObject.SendMessage(methodName, value); }
-		public void BroadcastMessage(string methodName, object value) { _gameObject.BroadcastMessage(methodName, value); }
 
 		public Rigidbody rigidbody { get { return _gameObject.rigidbody; } }
 		public Collider collider { get { return _gameObject.collider; } }
 		public Renderer renderer { get { return _gameObject.renderer; } }
-		public Light light { get { return _gameObject.light; } }
 		public Camera camera { get { return _gameObject.camera; } }
 		public AudioSource audio { get { return _gameObject.audio; } }
 		public ParticleEmitter particleEmitter { get { return _gameObject.particleEmitter; } }
-		public Animation animation { get { return _gameObject.animation; } }
 
 		// Per-frame work of engine components that are not scripts (animations, particles).
 		internal virtual void EngineUpdate(float deltaTime)
@@ -541,13 +515,11 @@ namespace UnityEngine
 		public Vector3 eulerAngles
 		{
 			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
 		}
 
 		public Vector3 localEulerAngles
 		{
 			get { return localRotation.eulerAngles; }
-			set { localRotation = Quaternion.Euler(value); }
 		}
 
 		public Vector3 lossyScale
@@ -557,7 +529,6 @@ namespace UnityEngine
 
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public Matrix4x4 localToWorldMatrix
 		{
@@ -584,11 +555,6 @@ namespace UnityEngine
 			Vector3 inParent = _parent == null ? p : _parent.InverseTransformPoint(p);
 			Vector3 v = Quaternion.Inverse(localRotation) * (inParent - localPosition);
 			return new Vector3(Div(v.x, localScale.x), Div(v.y, localScale.y), Div(v.z, localScale.z));
-		}
-
-		public void Translate(Vector3 translation)
-		{
-			Translate(translation, Space.Self);
 		}
 
 		public void Translate(Vector3 translation, Space relativeTo)
@@ -637,7 +603,6 @@ namespace UnityEngine
 			GameObject go = new GameObject(source.name);
 			go._active = source._active;
 			go.tag = source.tag;
-			go.layer = source.layer;
 			go.isStatic = source.isStatic;
 			map[source] = go;
 			map[source.transform] = go.transform;

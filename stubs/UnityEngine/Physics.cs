@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's physics, plain: bodies integrate gravity, forces, drag and a
-// turn about z; colliders are world-space boxes; triggers get enter, stay and exit; a moving
+// turn about z; colliders are world-space boxes (a MeshCollider is the unit box through its
+// transform, its mesh ignored); triggers get enter, stay and exit; a moving
 // body that overlaps a solid collider is pushed out along the axis of least overlap (x or y:
 // the game plays in the xy plane), loses its velocity into it, and both get OnCollisionEnter on
 // first contact; a body resting on a moving body is carried with it. No friction model and no
@@ -12,16 +13,12 @@ namespace UnityEngine
 	[Flags]
 	public enum RigidbodyConstraints
 	{
-		None = 0,
 		FreezePositionX = 2,
 		FreezePositionY = 4,
 		FreezePositionZ = 8,
 		FreezeRotationX = 16,
 		FreezeRotationY = 32,
 		FreezeRotationZ = 64,
-		FreezePosition = 14,
-		FreezeRotation = 112,
-		FreezeAll = 126,
 	}
 
 	public enum CollisionDetectionMode
@@ -33,8 +30,6 @@ namespace UnityEngine
 	public class Collision
 	{
 		public GameObject gameObject;
-		public Collider collider;
-		public Rigidbody rigidbody;
 		public Vector3 relativeVelocity;
 	}
 
@@ -57,7 +52,6 @@ namespace UnityEngine
 		public Vector3 position
 		{
 			get { return transform.position; }
-			set { transform.position = value; }
 		}
 
 		public void AddForce(Vector3 force)
@@ -391,8 +385,6 @@ namespace UnityEngine
 		{
 			Collision c = new Collision();
 			c.gameObject = otherBody != null ? otherBody.gameObject : other.gameObject;
-			c.collider = other;
-			c.rigidbody = otherBody;
 			c.relativeVelocity = relative;
 			self.gameObject.SendMessage("OnCollisionEnter", c, SendMessageOptions.DontRequireReceiver);
 			if (selfBody != null && selfBody.gameObject != self.gameObject)

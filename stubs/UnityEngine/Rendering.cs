@@ -125,13 +125,7 @@ namespace UnityEngine
 	{
 		public float orthographicSize = 100;
 		public int cullingMask = -1;
-		float _aspect = -1;
-
-		public float aspect
-		{
-			get { return _aspect > 0 ? _aspect : (float)Screen.width / Screen.height; }
-			set { _aspect = value; }
-		}
+		public float aspect { get { return (float)Screen.width / Screen.height; } }
 	}
 
 	public class Light : Behaviour
@@ -158,7 +152,6 @@ namespace UnityEngine
 		public AudioClip clip;
 		public bool mute;
 		public bool loop;
-		public float volume = 1;
 		bool _playing;
 
 		public bool isPlaying { get { return _playing; } }

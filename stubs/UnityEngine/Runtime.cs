@@ -24,27 +24,19 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None,
 		Backspace,
-		Tab,
 		Return,
 		Escape,
-		Space,
 		Menu,
-		UpArrow,
-		DownArrow,
 		RightArrow,
 		LeftArrow,
-		A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+		R,
 	}
 
 	public enum TouchPhase
 	{
 		Began,
 		Moved,
-		Stationary,
-		Ended,
-		Canceled,
 	}
 
 	public struct Touch
@@ -318,17 +310,13 @@ namespace UnityEngine
 
 	public enum QualityLevel
 	{
-		Fastest,
-		Fast,
 		Simple,
-		Good,
 		Beautiful,
-		Fantastic,
 	}
 
 	public static class QualitySettings
 	{
-		public static QualityLevel currentLevel = QualityLevel.Good;
+		public static QualityLevel currentLevel;
 	}
 
 	public static class SystemInfo
