@@ -48,21 +48,28 @@ public static class Program
 		Console.WriteLine("> " + line);
 		string[] parts = line.Split(new char[] { ' ' }, 2);
 		string arg = parts.Length > 1 ? parts[1].Trim() : string.Empty;
+		float seconds;
+		KeyCode[] keys;
 		switch (parts[0])
 		{
 			case "wait":
-				Host.RunSeconds(float.Parse(arg, CultureInfo.InvariantCulture));
+				if (Seconds(arg, out seconds))
+					Host.RunSeconds(seconds);
+				else
+					Console.WriteLine("wait takes seconds: " + line);
 				break;
 			case "key":
-				Host.PressKey(Key(arg));
+				if (Keys(arg, out keys) && keys.Length == 1)
+					Host.PressKey(keys[0]);
+				else
+					Console.WriteLine("key takes one KeyCode: " + line);
 				break;
 			case "hold":
 				string[] hold = arg.Split(' ');
-				string[] names = hold[0].Split('+');
-				KeyCode[] keys = new KeyCode[names.Length];
-				for (int i = 0; i < names.Length; i++)
-					keys[i] = Key(names[i]);
-				Host.HoldKeys(float.Parse(hold[1], CultureInfo.InvariantCulture), keys);
+				if (hold.Length == 2 && Keys(hold[0], out keys) && Seconds(hold[1], out seconds))
+					Host.HoldKeys(seconds, keys);
+				else
+					Console.WriteLine("hold takes KeyCodes joined by + and seconds: " + line);
 				break;
 			case "tap":
 				Host.Tap();
@@ -90,9 +97,21 @@ public static class Program
 		}
 	}
 
-	static KeyCode Key(string name)
+	static bool Seconds(string text, out float seconds)
 	{
-		return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
+		return float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds);
+	}
+
+	static bool Keys(string text, out KeyCode[] keys)
+	{
+		string[] names = text.Split('+');
+		keys = new KeyCode[names.Length];
+		for (int i = 0; i < names.Length; i++)
+		{
+			if (!Enum.TryParse(names[i], true, out keys[i]) || !Enum.IsDefined(typeof(KeyCode), keys[i]))
+				return false;
+		}
+		return true;
 	}
 
 	static void Save(string file)

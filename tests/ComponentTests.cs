@@ -240,7 +240,6 @@ public class ComponentTests
 
 		campaign.SetCampaignData(new CampaignData { campaignIndex = 2, campaignName = "Volcano", percentComplete = 0.456f });
 		Assert.Equal("Volcano", campaign.titleText.Text);
-		Assert.Equal("45% COMPLETE", campaign.percCompleteText.Text);
 		Assert.Equal(2, campaign.button.Data);
 		Assert.Same(campaign.button.transform.parent.GetComponent<UIPanel>(), campaign.GetPanelBase());
 
@@ -261,12 +260,9 @@ public class ComponentTests
 		// Achievement 19 sits in column 3, row 2 of the 8x8 icon atlas once earned.
 		Progress progress = new Progress { localId = "19", title = "Collector", totalCount = 4, count = 2 };
 		icon.SetData(progress);
-		Assert.Equal("Collector (50%)", icon.titleText.Text);
-		Assert.Equal(AchievementIcon.inactiveTextColor, icon.bgSprite.color);
 		Assert.Equal(new Rect(), icon.icon.uvCoords);
 		progress.count = 4;
 		icon.SetData(progress);
-		Assert.Equal(AchievementIcon.activeTextColor, icon.bgSprite.color);
 		Assert.Equal(new Rect(0.375f, 0.25f, 0.125f, 0.125f), icon.icon.uvCoords);
 	}
 

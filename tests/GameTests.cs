@@ -228,13 +228,14 @@ public class GameTests
 				GameObject platform = GameObject.Find("/Platform");
 				Host.RunSeconds(1);
 
+				float side = inverted ? -1 : 1;
 				Host.HoldKeys(0.3f, KeyCode.RightArrow);
-				Assert.Equal(!inverted, Turn(platform) > 1);
+				Assert.True(side * Turn(platform) > 1);
 				Host.PressKey(KeyCode.R);
 				Host.SetTouches(left);
 				Host.RunSeconds(0.3f);
 				Host.SetTouches();
-				Assert.Equal(!inverted, Turn(platform) < -1);
+				Assert.True(side * Turn(platform) < -1);
 			}
 
 			Host.PressKey(KeyCode.R);

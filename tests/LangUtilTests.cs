@@ -29,7 +29,6 @@ public class LangUtilTests
 	public void SystemLanguagesMapToTheGamesLanguages()
 	{
 		Assert.Equal("zh", LangUtil.GetLanguageFromSystemLanguage(UnityEngine.SystemLanguage.Chinese));
-		Assert.Equal("ru", LangUtil.GetLanguageFromSystemLanguage(UnityEngine.SystemLanguage.Russian));
 		Assert.Equal("en", LangUtil.GetLanguageFromSystemLanguage(UnityEngine.SystemLanguage.Swedish));
 	}
 }

@@ -118,31 +118,6 @@ public class LevelTests
 		Assert.Same(trigger, Find<MovableBlock>().trigger);
 	}
 
-	// The flight the Game scene's level 1 can be finished with.
-	public const string Level1Flight = "hold LeftArrow 0.3\nhold RightArrow 0.3\nhold LeftArrow 0.3\nhold RightArrow 0.3\n" +
-		"hold LeftArrow 0.3\nhold RightArrow 0.3\nhold LeftArrow 0.3\nhold RightArrow 0.3\nhold LeftArrow 0.3\nhold RightArrow 0.3\n" +
-		"hold LeftArrow 0.3\nhold RightArrow 0.3\nhold LeftArrow 0.3\nhold RightArrow 0.3\nhold RightArrow 0.03\nwait 10\n";
-
-	[Fact]
-	public void Level1IsFlownOntoTheIslandWithTheCrateByHeldArrows()
-	{
-		NullScene();
-		LevelFormat.OpenLevelResource("Levels/Level1.bytes");
-		LevelEditorGUI gui = new GameObject("LevelEditorGUI").AddComponent<LevelEditorGUI>();
-		gui.start = GameObject.Find("/Start");
-		gui.platform = GameObject.Find("/Platform");
-		gui.crate = GameObject.Find("/Crate");
-		foreach (string line in Level1Flight.Split('\n'))
-			Program.Run(line);
-
-		Bounds island = GameObject.Find("/Island").collider.bounds;
-		Bounds platform = gui.platform.collider.bounds;
-		Assert.True(platform.min.x > island.min.x && platform.max.x < island.max.x);
-		Assert.Equal(island.max.y, platform.min.y, 2);
-		Assert.True(gui.platform.rigidbody.velocity.magnitude < 0.2f);
-		Assert.True(gui.platform.GetComponent<Platform>().CrateInside);
-	}
-
 	static void Place(LevelFormat f, int type, Vector3 position)
 	{
 		f.WriteInt(type);

@@ -48,4 +48,15 @@ public class StartupTests
 		Assert.Equal(Color.clear, secondLogo.color);
 		Assert.Equal("IntroSocialMedia", Application.loadedLevelName);
 	}
+
+	[Fact]
+	public void ACommandWhoseArgumentCantBeReadIsSkipped()
+	{
+		InProcess.Start();
+		float time = Time.realtimeSinceStartup;
+		Program.Run("key Foo");
+		Program.Run("wait x");
+		Program.Run("hold LeftArrow");
+		Assert.Equal(time, Time.realtimeSinceStartup);
+	}
 }
