@@ -38,7 +38,7 @@ public class AndroidAdProvider : AdProvider {
 	}
 	
 	public void SetUseGender (bool enabled, int gender) {
-		_activityObject.Call("setUseBirthday", enabled, gender == AdManager.MALE);	
+		_activityObject.Call("setUseGender", enabled, gender == AdManager.MALE);	
 	}
 
 	public void RequestAd () {

@@ -115,12 +115,12 @@ public class AudioManager : MonoBehaviour
     
 	/// <summary>
 	/// Sorts sources by clip length: longer than 60 seconds counts as music and anything shorter as
-	/// an effect. A source with no clip throws here.
+	/// an effect. A source with no clip counts as an effect.
 	/// </summary>
 	private void UpdateSoundSettings() {
         AudioSource[] listOfSounds = (AudioSource[]) GameObject.FindObjectsOfType(typeof(AudioSource));
         for (int i = 0; i < listOfSounds.Length; ++i) {
-            if (listOfSounds[i].clip.length > 60) {
+            if (listOfSounds[i].clip != null && listOfSounds[i].clip.length > 60) {
                    // these are all background music tracks (because they're longer than one minute);
                    // deactivate background music idle track, if background music is disabled
                    listOfSounds[i].mute = !_musicEnabled;

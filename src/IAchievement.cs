@@ -42,9 +42,9 @@ public class IAchievement {
 			// or notified.
 			if( value > _currCount ){
 				_currCount = value;
-				// Unlock runs only when the new value overshoots totalCount; a value exactly equal
-				// to totalCount is stored without calling Unlock.
-				if( _currCount > totalCount ){
+				// Unlock runs once the new value reaches totalCount; an overshoot is stored as
+				// totalCount.
+				if( _currCount >= totalCount ){
 					_currCount = totalCount;
 					Unlock();
 				}

@@ -626,7 +626,8 @@ public class LevelFormat
 	
 	/// <summary>
 	/// The count must equal the number of records written below, since LoadChildren reads exactly
-	/// that many; both loops use the same tag test.
+	/// that many; both loops use the same tag test, and a Level block of no known shape, which
+	/// SaveLevelObject leaves out, is not counted.
 	/// </summary>
 	private static void SaveChildren(LevelFormat fmt, GameObject go)
 	{
@@ -635,7 +636,7 @@ public class LevelFormat
 		foreach (Transform t in go.transform)
 		{
 			GameObject o = t.gameObject;
-			if (o.tag == LEVEL || o.tag == TRIGGER || o.tag == EMPTY || o.tag == JET || o.tag == PLACEABLE)
+			if ((o.tag == LEVEL && (isExplosive(o) || GetLevelID(o) != 0)) || o.tag == TRIGGER || o.tag == EMPTY || o.tag == JET || o.tag == PLACEABLE)
 				++numChildren;	// track how many known types for children
 		}
 		
@@ -668,8 +669,8 @@ public class LevelFormat
 		int type = explosive ? 5 : GetLevelID(go);
 		int decalType = GetDecalID(go);
 		
-		// A Level-tagged child with an unknown mesh writes nothing, yet SaveChildren already
-		// counted it, so the stored count no longer matches the records.
+		// A Level-tagged child with an unknown mesh writes nothing; SaveChildren leaves it out of
+		// the count too.
 		if (type != 0)
 		{
 			SaveObject(fmt, go, mTagIDs[LEVEL]);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using System.Xml;
 
@@ -105,10 +106,9 @@ public class LevelManifestManager
         
         if( node.HasAttribute("id") ) level.id = node.GetAttribute("id");
         if( node.HasAttribute("file") ) level.fileName = node.GetAttribute("file");
-        // Convert.ToSingle uses the current culture, so a decimal separator that differs from the
-        // device locale can throw or misread the time.
-        if( node.HasAttribute("goldTime") ) level.goldTime = Convert.ToSingle(node.GetAttribute("goldTime"));
-        if( node.HasAttribute("silverTime") ) level.silverTime = Convert.ToSingle(node.GetAttribute("silverTime"));
+        // The manifest writes times with a dot whatever the device locale.
+        if( node.HasAttribute("goldTime") ) level.goldTime = Convert.ToSingle(node.GetAttribute("goldTime"), CultureInfo.InvariantCulture);
+        if( node.HasAttribute("silverTime") ) level.silverTime = Convert.ToSingle(node.GetAttribute("silverTime"), CultureInfo.InvariantCulture);
         if( node.HasAttribute("title") ) title = node.GetAttribute("title");
 
         // Pads single digit indices so labels sort in order, e.g. campaign 0, level 3, title

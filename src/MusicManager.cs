@@ -71,12 +71,12 @@ public class MusicManager : MonoBehaviour
     }
     
     /// <summary>
-    /// Same 60-second music/effect rule; any AudioSource without a clip throws.
+    /// Same 60-second music/effect rule; an AudioSource without a clip counts as an effect.
     /// </summary>
     private void UpdateSoundSettings() {
         AudioSource[] listOfSounds = (AudioSource[]) GameObject.FindObjectsOfType(typeof(AudioSource));
         for (int i = 0; i < listOfSounds.Length; ++i) {
-            if (listOfSounds[i].clip.length > 60) {
+            if (listOfSounds[i].clip != null && listOfSounds[i].clip.length > 60) {
                    // these are all background music tracks (because they're longer than one minute);
                    // deactivate background music idle track, if background music is disabled
                    listOfSounds[i].mute = !_musicEnabled;

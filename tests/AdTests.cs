@@ -57,11 +57,12 @@ public class AdTests
 			ads.RequestAd();
 			ads.ShowAd();
 			AppStore.openAppStore(true);
+			new AndroidAdProvider().SetUseGender(true, AdManager.MALE);
 		});
 		Assert.Equal(new string[] {
 			"Activity.setListenerName(GameStateGUI)", "Activity.setTesting(True)", "Activity.setUseLocation(False)",
 			"Activity.setAnchorTop(True)", "Activity.setAnchorTop(False)", "Activity.requestAd()", "Activity.showAd()",
-			"Activity.openAppStore(True)" }, log);
+			"Activity.openAppStore(True)", "Activity.setUseGender(True, True)" }, log);
 		Assert.True(ads.Visible);
 
 		// The ages count on while the game is paused.

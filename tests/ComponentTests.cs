@@ -283,7 +283,14 @@ public class ComponentTests
 		Assert.Same(music, MusicManager.Instance);
 
 		music.sfxEnabled = false;
-		ComponentStage.Load(delegate { effect = Scenes.Make<AudioSource>("Click", null); effect.clip = Scenes.Clip("Click", 1); });
+		AudioSource oneShot = null;
+		ComponentStage.Load(delegate
+		{
+			effect = Scenes.Make<AudioSource>("Click", null);
+			effect.clip = Scenes.Clip("Click", 1);
+			oneShot = Scenes.Make<AudioSource>("One Shot", null);
+		});
+		Assert.True(oneShot.mute);
 		Assert.True(effect.mute);
 		Assert.False(music.audio.mute);
 		music.musicEnabled = false;

@@ -118,6 +118,26 @@ public class LevelTests
 		Assert.Same(trigger, Find<MovableBlock>().trigger);
 	}
 
+	[Fact]
+	public void ALevelBlockOfNoKnownShapeIsLeftOutAndTheRestOfTheFileOpens()
+	{
+		Editor();
+		List<string> editor = Describe();
+		Scenes.Drawn<BoxCollider>("Rock", GameObject.Find("/Level/Block").transform).gameObject.tag = LevelFormat.LEVEL;
+		LevelFormat fmt = new LevelFormat();
+		fmt.InitWrite();
+		LevelFormat.SaveLevel(fmt);
+		byte[] bytes = new byte[fmt.GetLength()];
+		Array.Copy(fmt.GetBytes(), bytes, bytes.Length);
+
+		NullScene();
+		LevelFormat read = new LevelFormat();
+		read.InitRead(bytes);
+		LevelFormat.OpenLevel(read);
+		Host.RunFrames(1);
+		Assert.Equal(editor, Describe());
+	}
+
 	static void Place(LevelFormat f, int type, Vector3 position)
 	{
 		f.WriteInt(type);

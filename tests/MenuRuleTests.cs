@@ -82,6 +82,7 @@ public class MenuRuleTests
 		AudioSource effects = GameObject.Find("/AudioManager/EffectsPlayer").GetComponent<AudioSource>();
 		AudioSource minute = new GameObject("Minute").AddComponent<AudioSource>();
 		minute.clip = new AudioClip("Minute", 60);
+		AudioSource oneShot = new GameObject("One Shot").AddComponent<AudioSource>();
 
 		AudioManager.Instance.musicEnabled = false;
 		Assert.True(music.mute);
@@ -91,7 +92,7 @@ public class MenuRuleTests
 		AudioManager.Instance.sfxEnabled = false;
 		AudioManager.Instance.musicEnabled = true;
 		Assert.False(music.mute);
-		Assert.True(effects.mute && minute.mute);
+		Assert.True(effects.mute && minute.mute && oneShot.mute);
 		AudioManager.Instance.sfxEnabled = true;
 		Assert.False(effects.mute);
 	}
