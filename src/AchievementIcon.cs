@@ -74,6 +74,9 @@ public class AchievementIcon : MonoBehaviour {
 		}
 		
 		bgSprite.SetColor(c);
+		titleText.SetColor(c);
+		descText.SetColor(c);
+		pointsText.SetColor(c);
 	}
 	
 	void UpdateIcon(){

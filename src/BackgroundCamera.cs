@@ -21,6 +21,13 @@ public class BackgroundCamera : MonoBehaviour {
 		}
 	}
 	
+	void OnDisable() {
+		AspectRatio aspect = GetComponent<AspectRatio>();
+		if(aspect != null) {
+			aspect.Changed -= ResolutionChanged;
+		}
+	}
+	
 	void OnLevelWasLoaded() {
 		ResizeCamera();
 	}

@@ -47,8 +47,7 @@ public class ISocialMedia
 	}
 	
 	public virtual void Init( bool login ){
-		// Sets the flag to true whatever login is passed.
-		userWantsLogin = true;
+		userWantsLogin = login;
 	}
 	
 	public virtual void SubmitScore( string leaderboard, float score, bool perfection ){

@@ -188,14 +188,15 @@ public class LangUtil
             xml.LoadXml( phraseTxt.text );
             XmlElement root = xml.DocumentElement;
 
-            // The index i counts all child nodes, including comments and whitespace, so
-            // non-element nodes shift which phrase slot an entry fills.
+            // Only elements count towards the phrase slot, so comments and whitespace shift
+            // nothing.
+            int index = 0;
             for ( int i = 0; i < root.ChildNodes.Count; ++i )
             {
                 XmlNode currNode = root.ChildNodes[i];
                 if ( currNode.NodeType == XmlNodeType.Element )
                 {
-                    VisitPhrase( currNode, i );
+                    VisitPhrase( currNode, index++ );
                 }
             }
         }

@@ -343,7 +343,7 @@ public class MainMenu : MonoBehaviour
 		musicButton.gameObject.transform.position = new Vector3(-guiCamera.CamWidth / 2f + 85, guiCamera.CamHeight / 2f - 85, 100);
 		sfxButton.gameObject.transform.position = new Vector3(-guiCamera.CamWidth / 2f + 235, guiCamera.CamHeight / 2f - 85, 100);
 		facebookButton.gameObject.transform.position = new Vector3(guiCamera.CamWidth / 2f - 85, guiCamera.CamHeight / 2f - 85, 100);
-		fullscreenButton.gameObject.transform.position = new Vector3(guiCamera.CamWidth / 2f - 235, guiCamera.CamHeight / 2f - 85, 100);
+		socialButton.gameObject.transform.position = new Vector3(guiCamera.CamWidth / 2f - 235, guiCamera.CamHeight / 2f - 85, 100);
 
 		// The exit transitions were built with the camera size seen in Start, so they are rebuilt
 		// here after a resize. The intro transitions are not, because they have already played.
@@ -477,7 +477,8 @@ public class MainMenu : MonoBehaviour
 			{
 				if (!SocialMedia.Instance.IsUserLoggedIn())
 				{
-					SocialMedia.Instance.OnUserLoggedOut();					
+					if (_ofUserName != string.Empty)
+						SocialMedia.Instance.OnUserLoggedOut();					
 				}
 				else if (_ofUserName != SocialMedia.Instance.GetUserName())
 				{

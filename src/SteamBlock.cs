@@ -139,10 +139,10 @@ public class SteamBlock : Triggerable {
 			_crate = GameObject.Find ("/Crate");
 		}
 		
-		if(_platform != null && _crate != null) {
+		if(_platform != null || _crate != null) {
 			// Only the platform and the crate are pushed, along the vent's up axis at the point of
 			// their bounds nearest the vent.
-			if(other == _platform.collider || other == _crate.collider) {
+			if((_platform != null && other == _platform.collider) || (_crate != null && other == _crate.collider)) {
 				Vector3 pos = other.rigidbody.ClosestPointOnBounds(this.transform.position);
 				other.attachedRigidbody.AddForceAtPosition(this.transform.up * strength, pos);
 			}

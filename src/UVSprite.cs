@@ -11,7 +11,7 @@ public class UVSprite : SimpleSprite {
 		SetUVs(uvCoords);
 	}
 	
-	void Enable(){
+	void OnEnable(){
 		SetUVs(uvCoords);
 	}
 }
