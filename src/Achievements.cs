@@ -45,10 +45,10 @@ public class Achievements : MonoBehaviour {
 		AchievementManager.Instance.DownloadFromOnline();
 	
 		TitleLabel.SetFont(LanguageReferences.currFont, LanguageReferences.currMaterial);
-		TitleLabel.Text = LangUtil.phrases[30];
+		TitleLabel.Text = LangUtil.phrases[(int)Phrases.ACH_TITLE];
 		
 		backButton.spriteText.SetFont(LanguageReferences.currFont, LanguageReferences.currMaterial);
-		backButton.Text = LangUtil.phrases[2];
+		backButton.Text = LangUtil.phrases[(int)Phrases.BACK];
 		
 		_listTransIn = new EZTransition("ListTransIn");
 		AnimParams param = _listTransIn.AddElement(EZAnimation.ANIM_TYPE.Scale);
@@ -269,7 +269,7 @@ public class Achievements : MonoBehaviour {
 		
 		// 1P, 2P and 3P are placeholders in the localized phrase, replaced with earned count,
 		// total count and points.
-		string pts = LangUtil.phrases[31];	// "1P of 2P Successes    3P pts"
+		string pts = LangUtil.phrases[(int)Phrases.ACH_EARNED];	// "1P of 2P Successes    3P pts"
 		pts = pts.Replace("1P", System.Convert.ToString( AchievementManager.Instance.earnedCount));
 		pts = pts.Replace("2P", System.Convert.ToString( AchievementManager.Instance.achievementList.Count));
 		pts = pts.Replace("3P", System.Convert.ToString( AchievementManager.Instance.userPoints));

@@ -30,7 +30,7 @@ public class Explosive : MonoBehaviour {
 		GetComponentInChildren<SmokeScript>().Reset();
 		Show(false);
 		
-		IAchievement achievement = AchievementManager.Instance.GetAchievement("12");
+		IAchievement achievement = AchievementManager.Instance.GetAchievement(AchievementConstants.BoomGoestheDynamite);
 		achievement.SetProgression(achievement.currCount + 1);
 	}
 	

@@ -118,7 +118,7 @@ using UnityEngine;
 
             // A banner is shown only if an ad has loaded and the request is under 30 s old; the
             // timer restarts so Update hides it after 5 s.
-            if (AdManager.Instance.adAvailable && AdManager.Instance.RequestAge < 30f)
+            if (AdManager.Instance.adAvailable && AdManager.Instance.RequestAge < AdManager.STALE_AGE)
             {
                 AdManager.Instance.ShowAd();
                 _adTimer = 0f;
@@ -128,8 +128,8 @@ using UnityEngine;
             {
                 // With no loaded ad and a stale request, the timer is set to its 5 s limit, so a
                 // banner that becomes visible is hidden on the next Update.
-                if (!AdManager.Instance.adAvailable && AdManager.Instance.RequestAge >= 30f)
-                    _adTimer = 5f;
+                if (!AdManager.Instance.adAvailable && AdManager.Instance.RequestAge >= AdManager.STALE_AGE)
+                    _adTimer = AdManager.SHOW_AGE;
                 _adShown = false;
             }
 		}
@@ -152,7 +152,7 @@ using UnityEngine;
 			
 			AdManager.Instance.HideAd();
 			// A new ad is requested only once the previous request is over 30 s old.
-			if (AdManager.Instance.RequestAge > 30.0f)
+			if (AdManager.Instance.RequestAge > AdManager.STALE_AGE)
 				AdManager.Instance.RequestAd();
 		}
 		
@@ -212,7 +212,7 @@ using UnityEngine;
 			tikiMan.ForceState(TikiMan.TikiState.Stretch);
 			
 			AdManager.Instance.HideAd();
-			if (AdManager.Instance.RequestAge > 30.0f)
+			if (AdManager.Instance.RequestAge > AdManager.STALE_AGE)
 				AdManager.Instance.RequestAd();
 			
 			fader.SetAlpha(0.0f);			
@@ -221,7 +221,7 @@ using UnityEngine;
 			// The count is per scene load, since Start sets it to zero; the 20th restart and each
 			// one after it set this achievement's progress.
 			if (_restartCount >= 20)
-				AchievementManager.Instance.GetAchievement("13").SetProgression(1);
+				AchievementManager.Instance.GetAchievement(AchievementConstants.PracticeMakesPerfect).SetProgression(1);
 			
 			ActivateHUD();
 		}
@@ -230,10 +230,10 @@ using UnityEngine;
 		{
             // The timer stops growing at 5 s, and any visible banner is hidden each frame from
             // then on until ActivateHUD resets the timer.
-            if (AdManager.Instance.Visible && _adTimer < 5.0f)
+            if (AdManager.Instance.Visible && _adTimer < AdManager.SHOW_AGE)
                 _adTimer += Time.deltaTime;
             
-            if (AdManager.Instance.Visible && _adTimer >= 5.0f)
+            if (AdManager.Instance.Visible && _adTimer >= AdManager.SHOW_AGE)
             {
                 AdManager.Instance.HideAd();
             }

@@ -169,9 +169,8 @@ public class ISocialMedia
 	}
 	
 	public virtual string GetUserName(){
-		// Matches UserData.LocalUserName, so an unconnected player reads and writes the local save
-		// slot.
-		return "0";
+		// An unconnected player reads and writes the local save slot.
+		return UserData.LocalUserName;
 	}
 	
 	public virtual void OpenDashboard(){

@@ -310,12 +310,11 @@ public class Instructions : MonoBehaviour {
 		
 		LangUtil.Initialize();
 		
-		// Titles needs at least four slots; titles use even phrase indices 22..28 and each panel's
-		// text the following odd index.
-		Titles[0] = LangUtil.phrases[22];
-		Titles[1] = LangUtil.phrases[24];
-		Titles[2] = LangUtil.phrases[26];
-		Titles[3] = LangUtil.phrases[28];
+		// Titles needs at least four slots.
+		Titles[0] = LangUtil.phrases[(int)Phrases.INSTRUCTIONS_1_TITLE];
+		Titles[1] = LangUtil.phrases[(int)Phrases.INSTRUCTIONS_2_TITLE];
+		Titles[2] = LangUtil.phrases[(int)Phrases.INSTRUCTIONS_3_TITLE];
+		Titles[3] = LangUtil.phrases[(int)Phrases.INSTRUCTIONS_4_TITLE];
 		
 		// These paths depend on the scene hierarchy; a panel that is not found keeps its existing
 		// text and font.
@@ -323,32 +322,32 @@ public class Instructions : MonoBehaviour {
 		if (obj)
 		{
 			obj.GetComponent<SpriteText>().SetFont(LanguageReferences.currFont, LanguageReferences.currMaterial);
-			obj.GetComponent<SpriteText>().Text = LangUtil.phrases[23];
+			obj.GetComponent<SpriteText>().Text = LangUtil.phrases[(int)Phrases.INSTRUCTIONS_1_DESC];
 		}
 		
 		obj = GameObject.Find("GUI Components/Panel Manager Parent/Panel Manager/Instructions 2/Instructions Text");
 		if (obj)
 		{
 			obj.GetComponent<SpriteText>().SetFont(LanguageReferences.currFont, LanguageReferences.currMaterial);
-			obj.GetComponent<SpriteText>().Text = LangUtil.phrases[25];
+			obj.GetComponent<SpriteText>().Text = LangUtil.phrases[(int)Phrases.INSTRUCTIONS_2_DESC];
 		}
 		
 		obj = GameObject.Find("GUI Components/Panel Manager Parent/Panel Manager/Instructions 3/Instructions Text");
 		if (obj)
 		{
 			obj.GetComponent<SpriteText>().SetFont(LanguageReferences.currFont, LanguageReferences.currMaterial);
-			obj.GetComponent<SpriteText>().Text = LangUtil.phrases[27];
+			obj.GetComponent<SpriteText>().Text = LangUtil.phrases[(int)Phrases.INSTRUCTIONS_3_DESC];
 		}
 		
 		obj = GameObject.Find("GUI Components/Panel Manager Parent/Panel Manager/Instructions 4/Instructions Text");
 		if (obj)
 		{
 			obj.GetComponent<SpriteText>().SetFont(LanguageReferences.currFont, LanguageReferences.currMaterial);
-			obj.GetComponent<SpriteText>().Text = LangUtil.phrases[29];
+			obj.GetComponent<SpriteText>().Text = LangUtil.phrases[(int)Phrases.INSTRUCTIONS_4_DESC];
 		}
 		
 		backButton.spriteText.SetFont(LanguageReferences.currFont, LanguageReferences.currMaterial);
-		backButton.Text = LangUtil.phrases[2];
+		backButton.Text = LangUtil.phrases[(int)Phrases.BACK];
 		
 		// Korean uses a smaller title size, 98 instead of 120.
 		if (LangUtil.currentLang == "ko")
@@ -545,7 +544,7 @@ public class Instructions : MonoBehaviour {
 		UpdateIndex();
 		// Reaching the last page sets this achievement's progress.
 		if (_currIndex == instructionsCount - 1)
-			AchievementManager.Instance.GetAchievement("21").SetProgression(1);
+			AchievementManager.Instance.GetAchievement(AchievementConstants.TopoftheClass).SetProgression(1);
 		panelManager.MoveForward();
 		
 		// Clears the input block unconditionally, including while another transition holds it.

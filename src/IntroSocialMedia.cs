@@ -85,12 +85,12 @@ public class IntroSocialMedia : MonoBehaviour
         ofEnableFeint.spriteText.SetFont(LanguageReferences.currFont, LanguageReferences.currMaterial);
         ofIgnore.spriteText.SetFont(LanguageReferences.currFont, LanguageReferences.currMaterial);
 
-        // Phrase indices are shared between the two prompts, so 71 and 73 label the matching
-        // buttons on both.
-        ofTitleText.Text = LangUtil.phrases[67];
-        ofDescText.Text = LangUtil.phrases[68];
-        ofEnableFeint.Text = LangUtil.phrases[71];
-        ofIgnore.Text = LangUtil.phrases[73];
+        // The enable and ignore phrases are shared between the two prompts, so they label the
+        // matching buttons on both.
+        ofTitleText.Text = LangUtil.phrases[(int)Phrases.SM_PROMPT_OF_TITLE];
+        ofDescText.Text = LangUtil.phrases[(int)Phrases.SM_PROMPT_OF_DESC];
+        ofEnableFeint.Text = LangUtil.phrases[(int)Phrases.SM_PROMPT_OF_ENABLE];
+        ofIgnore.Text = LangUtil.phrases[(int)Phrases.SM_PROMPT_IGNORE];
             
         ofgcTitleText.SetFont(LanguageReferences.currFont, LanguageReferences.currMaterial);
         ofgcDescText.SetFont(LanguageReferences.currFont, LanguageReferences.currMaterial);
@@ -98,11 +98,11 @@ public class IntroSocialMedia : MonoBehaviour
         ofgcEnableGamecenter.spriteText.SetFont(LanguageReferences.currFont, LanguageReferences.currMaterial);
         ofgcIgnore.spriteText.SetFont(LanguageReferences.currFont, LanguageReferences.currMaterial);
         
-        ofgcTitleText.Text = LangUtil.phrases[69];
-        ofgcDescText.Text = LangUtil.phrases[70];
-        ofgcEnableFeint.Text = LangUtil.phrases[71];
-        ofgcEnableGamecenter.Text = LangUtil.phrases[72];
-        ofgcIgnore.Text = LangUtil.phrases[73];
+        ofgcTitleText.Text = LangUtil.phrases[(int)Phrases.SM_PROMPT_OFGC_TITLE];
+        ofgcDescText.Text = LangUtil.phrases[(int)Phrases.SM_PROMPT_OFGC_DESC];
+        ofgcEnableFeint.Text = LangUtil.phrases[(int)Phrases.SM_PROMPT_OF_ENABLE];
+        ofgcEnableGamecenter.Text = LangUtil.phrases[(int)Phrases.SM_PROMPT_GC_ENABLE];
+        ofgcIgnore.Text = LangUtil.phrases[(int)Phrases.SM_PROMPT_IGNORE];
     }
 
 	private void OnEnableFeint()
@@ -207,7 +207,7 @@ public class IntroSocialMedia : MonoBehaviour
         cancel.SetActiveRecursively(false);
 
         txtStatus.SetFont(LanguageReferences.currFont, LanguageReferences.currMaterial);
-        txtStatus.Text = txtStatus.Text = LangUtil.phrases[74];
+        txtStatus.Text = LangUtil.phrases[(int)Phrases.SM_PROMPT_LOGGINGIN];
 
 		Application.LoadLevelAsync("MainMenu");
 

@@ -175,7 +175,7 @@ public class LangUtil
     {
         // Every slot starts with a placeholder so a missing translation shows its index instead of
         // null.
-        phrases = new string[82];
+        phrases = new string[(int)Phrases.FinalStringCount];
         for ( int i = 0; i < phrases.Length; ++i )
         {
             phrases[i] = "Default phrase: " + i;

@@ -71,7 +71,7 @@ public class Leaderboard : MonoBehaviour {
 		ISocialMedia.OnLeaderboardReadyEvt += OnLeaderboardReady;
 
         statusText.SetFont( LanguageReferences.currFont, LanguageReferences.currMaterial );
-        statusText.Text = LangUtil.phrases[7]; // LOADING...
+        statusText.Text = LangUtil.phrases[(int)Phrases.LOADING];
         prevButton.gameObject.SetActiveRecursively( false );
         nextButton.gameObject.SetActiveRecursively( false );
         levelTitle.SetFont( LanguageReferences.currFont, LanguageReferences.currMaterial );
@@ -168,44 +168,44 @@ public class Leaderboard : MonoBehaviour {
         // OnLeaderboardReady decides which tabs this board supports.
         tabAll.gameObject.SetActiveRecursively( true );
         tabAll.spriteText.SetFont( LanguageReferences.currFont, LanguageReferences.currMaterial );
-        tabAll.Text = LangUtil.phrases[34]; // ALL-TIME
+        tabAll.Text = LangUtil.phrases[(int)Phrases.LB_ALLTIME];
         tabAll.gameObject.SetActiveRecursively( false );
 
         tabDaily.gameObject.SetActiveRecursively( true );
         tabDaily.spriteText.SetFont( LanguageReferences.currFont, LanguageReferences.currMaterial );
-        tabDaily.Text = LangUtil.phrases[38]; // DAILY
+        tabDaily.Text = LangUtil.phrases[(int)Phrases.LB_DAILY];
         tabDaily.gameObject.SetActiveRecursively( false );
 
         tabFriends.gameObject.SetActiveRecursively( true );
         tabFriends.spriteText.SetFont( LanguageReferences.currFont, LanguageReferences.currMaterial );
-        tabFriends.Text = LangUtil.phrases[36]; // FRIENDS
+        tabFriends.Text = LangUtil.phrases[(int)Phrases.LB_FRIENDS];
         tabFriends.gameObject.SetActiveRecursively( false );
 
         tabUser.gameObject.SetActiveRecursively( true );
         tabUser.spriteText.SetFont( LanguageReferences.currFont, LanguageReferences.currMaterial );
-        tabUser.Text = LangUtil.phrases[35]; // MY POSITION
+        tabUser.Text = LangUtil.phrases[(int)Phrases.LB_USER]; // MY POSITION
         tabUser.gameObject.SetActiveRecursively( false );
 
         tabWeekly.gameObject.SetActiveRecursively( true );
         tabWeekly.spriteText.SetFont( LanguageReferences.currFont, LanguageReferences.currMaterial );
-        tabWeekly.Text = LangUtil.phrases[37]; // WEEKLY
+        tabWeekly.Text = LangUtil.phrases[(int)Phrases.LB_WEEKLY];
         tabWeekly.gameObject.SetActiveRecursively( false );
 
         prevButton.gameObject.SetActiveRecursively( true );
         prevButton.spriteText.SetFont( LanguageReferences.currFont, LanguageReferences.currMaterial );
-        prevButton.Text = LangUtil.phrases[40]; // PREVIOUS
+        prevButton.Text = LangUtil.phrases[(int)Phrases.LB_PREVIOUS];
         prevButton.gameObject.SetActiveRecursively( false );
 
         nextButton.gameObject.SetActiveRecursively( true );
         nextButton.spriteText.SetFont( LanguageReferences.currFont, LanguageReferences.currMaterial );
-        nextButton.Text = LangUtil.phrases[39]; // NEXT
+        nextButton.Text = LangUtil.phrases[(int)Phrases.LB_NEXT];
         nextButton.gameObject.SetActiveRecursively( false );
 
         leaderboardLabel.SetFont( LanguageReferences.currFont, LanguageReferences.currMaterial );
-        leaderboardLabel.Text = LangUtil.phrases[6];
+        leaderboardLabel.Text = LangUtil.phrases[(int)Phrases.LEADERBOARD];
 
         backButton.spriteText.SetFont( LanguageReferences.currFont, LanguageReferences.currMaterial );
-        backButton.Text = LangUtil.phrases[2];
+        backButton.Text = LangUtil.phrases[(int)Phrases.BACK];
 
         PositionElements( );
     }
@@ -239,7 +239,7 @@ public class Leaderboard : MonoBehaviour {
 		// network check
         if ( !SocialMedia.Instance.isNetworkConnected( ) ) 
 		{
-            statusText.Text = LangUtil.phrases[33]; // NO INTERNET CONNECTION
+            statusText.Text = LangUtil.phrases[(int)Phrases.LB_OFFLINE];
             return;
 		}
 
@@ -358,7 +358,7 @@ public class Leaderboard : MonoBehaviour {
 		nextButton.gameObject.SetActiveRecursively( false );
         statusText.gameObject.SetActiveRecursively( true );
         leaderboardList.gameObject.SetActiveRecursively( false );
-        statusText.Text = LangUtil.phrases[7];// LOADING...
+        statusText.Text = LangUtil.phrases[(int)Phrases.LOADING];
 		// isLoading blocks tab changes and paging until OnLeadersLoaded clears it, so only one
 		// request is in flight.
 		isLoading = true;
@@ -379,30 +379,30 @@ public class Leaderboard : MonoBehaviour {
         string pageText = string.Empty;
 
         if ( currPageType == ILeaderboard.PageType.ALL_TIME ) {
-            pageText = LangUtil.phrases[34]; // ALL-TIME
+            pageText = LangUtil.phrases[(int)Phrases.LB_ALLTIME];
         }
         else if ( currPageType == ILeaderboard.PageType.DAY ) {
-            pageText = LangUtil.phrases[38]; // DAILY
+            pageText = LangUtil.phrases[(int)Phrases.LB_DAILY];
         }
         else if ( currPageType == ILeaderboard.PageType.WEEK ) {
-            pageText = LangUtil.phrases[37]; // WEEKLY
+            pageText = LangUtil.phrases[(int)Phrases.LB_WEEKLY];
         }
         else if ( currPageType == ILeaderboard.PageType.USER ) {
             // The my-position view is labelled as all-time.
-            pageText = LangUtil.phrases[34]; // ALL-TIME
+            pageText = LangUtil.phrases[(int)Phrases.LB_ALLTIME];
         }
         else if ( currPageType == ILeaderboard.PageType.FRIENDS ) {
-            pageText = LangUtil.phrases[36]; // FRIENDS
+            pageText = LangUtil.phrases[(int)Phrases.LB_FRIENDS];
         }
 
         // Only English gets the long label; other languages show just the page number.
         if ( LangUtil.currentLang == "en" )
         {
-            leaderboardLabel.Text = LangUtil.phrases[6] + " (" + pageText + " " + LangUtil.phrases[41] + ": " + _pageIndex + ")"; // LEADERBOARD, PAGE
+            leaderboardLabel.Text = LangUtil.phrases[(int)Phrases.LEADERBOARD] + " (" + pageText + " " + LangUtil.phrases[(int)Phrases.LB_PAGE] + ": " + _pageIndex + ")";
         }
         else
         {
-            leaderboardLabel.Text = LangUtil.phrases[41] + ": " + _pageIndex; // PAGE
+            leaderboardLabel.Text = LangUtil.phrases[(int)Phrases.LB_PAGE] + ": " + _pageIndex;
         }
 		
 		UpdateTabs( );
@@ -418,7 +418,7 @@ public class Leaderboard : MonoBehaviour {
 		if ( _scoreData.Count == 0 ) 
         {
             statusText.gameObject.SetActiveRecursively( true );
-            statusText.Text = LangUtil.phrases[32]; // NO SCORES YET
+            statusText.Text = LangUtil.phrases[(int)Phrases.LB_NOSCORES];
 			// An empty page past the first still offers Previous so the user can step back.
 			if ( _pageIndex > 1 ) {
                 prevButton.gameObject.SetActiveRecursively( true );

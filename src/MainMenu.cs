@@ -69,7 +69,7 @@ public class MainMenu : MonoBehaviour
 		// INTRODUCING BUTTONS
 		// 1) PLAY BUTTON
 		playButton.spriteText.SetFont(LanguageReferences.currFont, LanguageReferences.currMaterial);
-		playButton.Text = LangUtil.phrases[0];
+		playButton.Text = LangUtil.phrases[(int)Phrases.PLAY_BUTTON];
 
 		// The transition set and list indexes depend on the transition layout each button is given
 		// in the editor. Intro uses set 0, entry 2, and exit uses set 3, entry 0.
@@ -282,16 +282,16 @@ public class MainMenu : MonoBehaviour
 
 		// ACHIEVEMENT, MESSAGE BOXES
 		AchievementManager mgr = AchievementManager.Instance;
-		mBox.prompts[0] = LangUtil.phrases[79];
-		mBox.prompts[1] = LangUtil.phrases[81];
-		mBox.label = LangUtil.phrases[77];
+		mBox.prompts[0] = LangUtil.phrases[(int)Phrases.MBOX_OKAY];
+		mBox.prompts[1] = LangUtil.phrases[(int)Phrases.MBOX_BUYNOW];
+		mBox.label = LangUtil.phrases[(int)Phrases.DEMO_ACHIEVEMENTS];
 
 		// Prompts and label must be set before Initialize.
 		mBox.Initialize();
 
-		mBoxInstruct.prompts[0] = LangUtil.phrases[73];
-		mBoxInstruct.prompts[1] = LangUtil.phrases[79];
-		mBoxInstruct.label = LangUtil.phrases[80];
+		mBoxInstruct.prompts[0] = LangUtil.phrases[(int)Phrases.SM_PROMPT_IGNORE];
+		mBoxInstruct.prompts[1] = LangUtil.phrases[(int)Phrases.MBOX_OKAY];
+		mBoxInstruct.label = LangUtil.phrases[(int)Phrases.MBOX_INSTRUCTIONS];
 		mBoxInstruct.Initialize();
 
 		AspectRatio ar = guiCamera.GetComponent<AspectRatio>();
@@ -446,7 +446,7 @@ public class MainMenu : MonoBehaviour
 		}
 		else
 		{
-			Loading.SetLabelInstance(LangUtil.phrases[7]);
+			Loading.SetLabelInstance(LangUtil.phrases[(int)Phrases.LOADING]);
 			Loading.ActivateInstance();
 			Application.LoadLevelAsync(_nextScene);	
 		}

@@ -56,7 +56,7 @@ public class NotificationBar : MonoBehaviour {
 	}
 	
 	void OnHighScoreNotificationEvt(){
-		AddNotification(NotificationType.HIGH_SCORE, LangUtil.phrases[20], 1);
+		AddNotification(NotificationType.HIGH_SCORE, LangUtil.phrases[(int)Phrases.SUCCESS_HIGH_SCORE], 1);
 	}
 	
 	private void OnAchievementNotificationEvt(IAchievement a){

@@ -319,7 +319,7 @@ public class Platform : MonoBehaviour {
 		if(_maxVelocity >= PUNCHIT_LIMIT && !_gotPunchIt) {
 			_gotPunchIt = true;
 			
-			AchievementManager.Instance.GetAchievement("14").SetProgression(1);
+			AchievementManager.Instance.GetAchievement(AchievementConstants.PunchitChewy).SetProgression(1);
 		}
 		
 		// Every 0.25 s the last 8 z-angles are shifted into a window covering 1.75 s. The 7

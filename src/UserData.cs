@@ -56,9 +56,9 @@ public class UserData
 		LevelPerfPrefix = LevelPerfPrefixBase + userName + "_";
 		AchievementPrefix = AchievementPrefixBase + userName + "_";
 		// The Local prefixes always point at the "0" slot, whoever is logged in.
-		LevelTimePrefixLocal = LevelTimePrefixBase + "0_";
-		LevelPerfPrefixLocal = LevelPerfPrefixBase + "0_";
-		AchievementPrefixLocal = AchievementPrefixBase + "0_";
+		LevelTimePrefixLocal = LevelTimePrefixBase + LocalUserName + "_";
+		LevelPerfPrefixLocal = LevelPerfPrefixBase + LocalUserName + "_";
+		AchievementPrefixLocal = AchievementPrefixBase + LocalUserName + "_";
 	}
 	
 	public string userName{
@@ -294,7 +294,7 @@ public class UserData
 			return;	
 		}
 		
-		if( this.userName == "0" ){
+		if( this.userName == LocalUserName ){
 			return;
 		}
 		
