@@ -36,8 +36,8 @@ public class BackgroundCamera : MonoBehaviour {
 		sprite.SetSize(_camera.orthographicSize*2*_camera.aspect,_camera.orthographicSize*2);
 		
 		Vector2 uvImage = new Vector2();
-		float imgWidth = (float)sprite.width;
-		float imgHeight = (float)sprite.height;
+		float imgWidth = sprite.width;
+		float imgHeight = sprite.height;
 		
 		// The longer side gets the full UV range, e.g. 200x100 gives uv (1, 0.5).
 		if(imgWidth > imgHeight) {

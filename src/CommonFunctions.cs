@@ -18,8 +18,8 @@ public class CommonFunctions
         }
         else
         {
-            int minutes = (int)System.Math.Floor( (double)( timeInSeconds / 60 ) );
-            int seconds = (int)System.Math.Floor( (double)( timeInSeconds % 60 ) );
+            int minutes = (int)System.Math.Floor( timeInSeconds / 60 );
+            int seconds = (int)System.Math.Floor( timeInSeconds % 60 );
             // Hundredths come from truncating the value times 100, so 1.999 shows 99, not a
             // rounded-up second.
             int ts = ( int )( timeInSeconds * 100 ) % 100;
@@ -62,7 +62,7 @@ public class CommonFunctions
     public static string GeneratePercentCompleteString( float percComplete )
     {
         // Floors rather than rounds, so 0.999 shows "99%" and only exactly 1 shows "100%".
-        return System.Math.Floor( (double)( percComplete * 100 ) ) + "%";
+        return System.Math.Floor( percComplete * 100 ) + "%";
     }
 
     public static string GeneratePercentCompletePhrases( float percComplete )
@@ -83,25 +83,25 @@ public class CommonFunctions
         Component[] tempComps = obj.GetComponentsInChildren<SpriteText>( true );
         for ( int i = 0; i < tempComps.Length; ++i )
         {
-            trans.AddSubSubject( ( ( SpriteText )tempComps[i] ).gameObject );
+            trans.AddSubSubject( tempComps[i].gameObject );
         }
         
         tempComps = obj.GetComponentsInChildren<SimpleSprite>( true );
         for ( int i = 0; i < tempComps.Length; ++i )
         {
-            trans.AddSubSubject( ( ( SimpleSprite )tempComps[i] ).gameObject );
+            trans.AddSubSubject( tempComps[i].gameObject );
         }
 
         tempComps = obj.GetComponentsInChildren<UIButton>( true );
         for ( int i = 0; i < tempComps.Length; ++i )
         {
-            trans.AddSubSubject( ( ( UIButton )tempComps[i] ).gameObject );
+            trans.AddSubSubject( tempComps[i].gameObject );
         }
 
         tempComps = obj.GetComponentsInChildren<UIStateToggleBtn>( true );
         for ( int i = 0; i < tempComps.Length; ++i )
         {
-            trans.AddSubSubject( ( ( UIStateToggleBtn )tempComps[i] ).gameObject );
+            trans.AddSubSubject( tempComps[i].gameObject );
         }
     }
 

@@ -25,7 +25,7 @@ public class IAchievement {
 	
 	public float percentage { 
 		// No zero guard: totalCount defaults to 1, and a totalCount of 0 gives infinity or NaN.
-		get{ return (float)currCount/(float)totalCount; } 	
+		get{ return (float)currCount/totalCount; } 	
 	}
 	
 	public bool isAchieved {	

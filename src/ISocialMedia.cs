@@ -164,8 +164,7 @@ public class ISocialMedia
 	// QUERIES AND ACTIONS
 	
 	public virtual ILeaderboard GetLeaderboard( string id ){
-		ILeaderboard leaderboard = new ILeaderboard( id );
-		return leaderboard;
+		return new ILeaderboard( id );
 	}
 	
 	public virtual string GetUserName(){

@@ -469,7 +469,7 @@ public class Leaderboard : MonoBehaviour {
 		// Scroll position is the user's row over the row count, so row 5 of 20 scrolls to 0.25;
 		// other views start at the top.
 		if ( currPageType == ILeaderboard.PageType.USER && scrollIndex != -1 ) {
-	        pos = ((float)scrollIndex / (float)_scoreData.Count );
+	        pos = (float)scrollIndex / _scoreData.Count;
 		}
 		
         leaderboardList.ScrollListTo( pos );

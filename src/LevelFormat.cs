@@ -391,21 +391,19 @@ public class LevelFormat
 	
 	public void WriteInt(int n)
 	{
-		byte[] _temp = BitConverter.GetBytes(n);
-		WriteBytes(_temp);
+		WriteBytes(BitConverter.GetBytes(n));
 	}
 
 	public void WriteSingle(float n)
 	{
-		byte[] _temp = BitConverter.GetBytes(n);
-		WriteBytes(_temp);
+		WriteBytes(BitConverter.GetBytes(n));
 	}
 	
 	public void WriteString(string s)
 	{
-		byte[] _temp = Encoding.UTF8.GetBytes(s);
-		this.WriteInt(_temp.Length);	// prefix
-		WriteBytes(_temp);				// string
+		byte[] bytes = Encoding.UTF8.GetBytes(s);
+		this.WriteInt(bytes.Length);	// prefix
+		WriteBytes(bytes);				// string
 	}
 	
 	public void WriteIntString(int n)
@@ -416,8 +414,7 @@ public class LevelFormat
 		while ( tmp.Length != 5)		// pad string with zeroes
 			tmp = "0" + tmp;
 		
-		byte[] _temp = Encoding.UTF8.GetBytes(tmp);
-		WriteBytes(_temp);
+		WriteBytes(Encoding.UTF8.GetBytes(tmp));
 	}
 	
 	public void WriteColor( Color c )
@@ -477,9 +474,9 @@ public class LevelFormat
 	
 	private void GrowData(int size)
 	{
-		byte[] _temp = new byte[_capacity + size];
-		Array.Copy(_data, _temp, _capacity);
-		_data 		= _temp;
+		byte[] grown = new byte[_capacity + size];
+		Array.Copy(_data, grown, _capacity);
+		_data 		= grown;
 		_capacity = _capacity + size;
 	}
 
@@ -578,7 +575,7 @@ public class LevelFormat
 			return;
 		}
 
-		Light sunLight = (Light)sun.GetComponent<Light>();
+		Light sunLight = sun.GetComponent<Light>();
 		if (sunLight == null)
 		{
 			Debug.Log("/Sun object must have a light component");
@@ -778,9 +775,9 @@ public class LevelFormat
 		{			
 			fmt.WriteSingle(decal.rx);
 			fmt.WriteSingle(decal.ry);
-			fmt.WriteSingle(decal.rz);;
-			fmt.WriteSingle(decal.width);;
-			fmt.WriteSingle(decal.height);;
+			fmt.WriteSingle(decal.rz);
+			fmt.WriteSingle(decal.width);
+			fmt.WriteSingle(decal.height);
 			fmt.WriteInt(decal.id);						
 		}
 		else
@@ -914,11 +911,11 @@ public class LevelFormat
 		goSun.light.intensity = fmt.ReadSingle();
 		
 		// read in Start
-		int num = fmt.ReadInt();            // unused first number
+		fmt.ReadInt();            // unused first number
 		LoadObject(fmt, goStart);
 		
 		// read in Island
-		num = fmt.ReadInt();            // unused first number
+		fmt.ReadInt();            // unused first number
 		LoadObject(fmt, goIsland);
 		
 		// finally the whole thing
@@ -1355,14 +1352,12 @@ public class LevelFormat
 	
 	public static bool isMovable(GameObject go)
 	{
-		MovableBlock m = go.GetComponent<MovableBlock>();
-		return (m != null);
+		return go.GetComponent<MovableBlock>() != null;
 	}
 	
 	public static bool isExplosive(GameObject go)
 	{
-		Explosive e = go.GetComponent<Explosive>();
-		return (e != null);
+		return go.GetComponent<Explosive>() != null;
 	}
 	
 	public static bool isPlaceable(GameObject go)

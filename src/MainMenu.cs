@@ -609,9 +609,7 @@ public class MainMenu : MonoBehaviour
 		_selectTrans.MainSubject = talbeVelButton.gameObject;
 		_selectTrans.Start();
 
-		string downloadURL = "http://www.games.example/blocks_android/";
-
-		Application.OpenURL(downloadURL);
+		Application.OpenURL("http://www.games.example/blocks_android/");
 	}
 
 	public void OnMusicBtnClick()

@@ -16,15 +16,11 @@ public class RocketFlare : MonoBehaviour {
 	}
 	
 	private void Update() {
-		float calc = _rocketTimer;
-		
-		calc += Time.deltaTime;
-		
-		_rocketTimer = calc;
+		_rocketTimer += Time.deltaTime;
 		
 		// Two sine waves add up to an offset of at most ±0.125. It brightens or dims RGB, and
 		// alpha moves by an eighth of that.
-		calc = Mathf.Sin(calc * 50) * 0.05f + Mathf.Cos(calc * 175) * 0.075f;
+		float calc = Mathf.Sin(_rocketTimer * 50) * 0.05f + Mathf.Cos(_rocketTimer * 175) * 0.075f;
 		
 		Color tColor = _flareColor;
 		tColor.r = _flareStartColor.r + calc;

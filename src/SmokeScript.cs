@@ -68,12 +68,12 @@ public class SmokeScript : MonoBehaviour {
 				// Rounding up gives at least one particle per frame. Example: 100 particles over
 				// 0.5 s is 200 per second, so a 0.016 s frame gives 4.
 				int iterations = (int) Mathf.Ceil (tempVal.particlesPerSecond * Time.deltaTime);
-				float frag = 1.0f / (float) iterations;
+				float frag = 1.0f / iterations;
 
 				for (int i = 0; i < iterations; i++) {
 					// Particles are spread between the old and new position so fast trails leave
 					// no gaps.
-					float ques = (float) i * frag;
+					float ques = i * frag;
 					emitter.Emit (transform.position + Vector3.Lerp (oldPosition, tempVal.position, ques), Random.onUnitSphere * tempVal.size, 
 						      		tempVal.size, Random.Range (emitter.minEnergy*0.5f, emitter.maxEnergy*2), 
 						      		Color.white, 0, Random.Range(-emitter.rndAngularVelocity, emitter.rndAngularVelocity));

@@ -269,9 +269,9 @@ public class UserData
 				}
 			
 				if( forceUnlock ){
-					// Integer division already floors: level 7 reads group 1. A campaign with more
+					// Integer division floors: level 7 reads group 1. A campaign with more
 					// than 20 levels would index past the four flags.
-					campaign.levels[j].userDataLevel.isUnlocked = _unlockedCampaigns[i][ (int)Mathf.Floor(j/5) ];
+					campaign.levels[j].userDataLevel.isUnlocked = _unlockedCampaigns[i][ j/5 ];
 				}
 				else{
 					campaign.levels[j].userDataLevel.isUnlocked = false;
