@@ -100,24 +100,24 @@ public class GlobalSettings
     /// </summary>
     public LevelData GetNextLevel()
     {
-        LevelData DataToReturn = GetCurrentLevel();
-        CampaignData campaign = LevelManifestManager.Instance.GetCampaign(DataToReturn.campaignIndex);
-        LevelData ResultingLevel = null;
+        LevelData currentLevel = GetCurrentLevel();
+        CampaignData campaign = LevelManifestManager.Instance.GetCampaign(currentLevel.campaignIndex);
+        LevelData nextLevel = null;
         // Reads the field level, which GetCurrentLevel has just ensured is set.
         if (campaign.levels.Count <= level.levelIndex + 1)
         {
             //Last Level of campaign
-            if (DataToReturn.campaignIndex < LevelManifestManager.Instance.NumCampaigns() - 1)
+            if (currentLevel.campaignIndex < LevelManifestManager.Instance.NumCampaigns() - 1)
             {
-                ResultingLevel = LevelManifestManager.Instance.GetCampaign(DataToReturn.campaignIndex + 1).levels[0];
+                nextLevel = LevelManifestManager.Instance.GetCampaign(currentLevel.campaignIndex + 1).levels[0];
             }
         }
         else
         {
-            ResultingLevel = campaign.levels[DataToReturn.levelIndex + 1];
-            if (ResultingLevel.userDataLevel.isUnlocked == true)
+            nextLevel = campaign.levels[currentLevel.levelIndex + 1];
+            if (nextLevel.userDataLevel.isUnlocked == true)
             {
-                return ResultingLevel;
+                return nextLevel;
             }
             else
             {
@@ -126,22 +126,22 @@ public class GlobalSettings
                 {
                     if (campaign.campaignIndex < LevelManifestManager.Instance.NumCampaigns() - 1)
                     {
-                        ResultingLevel = null;
+                        nextLevel = null;
                         
                     }
                     else
                     {
-                        ResultingLevel = null;
+                        nextLevel = null;
                     }
                 }
                 else
                 {
-                    ResultingLevel = null;
+                    nextLevel = null;
                 }
             }
         }
         
-        return ResultingLevel;
+        return nextLevel;
     }
 
     /// <summary>

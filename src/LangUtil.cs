@@ -326,10 +326,10 @@ public class LangUtil
     /// </summary>
     public static void VisitAchievement( XmlNode node )
     {
-        string levelId = "TESTING";
+        string achievementId = "TESTING";
         if ( ( ( XmlElement )node ).HasAttribute( "id" ) )
         {
-            levelId = ( ( XmlElement )node ).GetAttribute( "id" );
+            achievementId = ( ( XmlElement )node ).GetAttribute( "id" );
         }
         else
         {
@@ -342,7 +342,7 @@ public class LangUtil
             XmlNode aNode = node.ChildNodes[i];
             if ( aNode.Name == _currentLang )
             {
-                achievementNames.Add( levelId, new string[] { aNode.ChildNodes[0].InnerText, aNode.ChildNodes[1].InnerText } );
+                achievementNames.Add( achievementId, new string[] { aNode.ChildNodes[0].InnerText, aNode.ChildNodes[1].InnerText } );
             }
         }
     }

@@ -512,7 +512,7 @@ public class LevelFormat
 		float silverTime  = fmt.ReadSingle(); 
 		string name = fmt.ReadString();
 		string introfile = fmt.ReadString();
-		string outtrofile = fmt.ReadString();
+		string outrofile = fmt.ReadString();
 		string id = fmt.ReadString();
 		
 		return new LevelFormatMetaData(id, name, goldTime, silverTime);

@@ -79,15 +79,15 @@ public class MainMenu : MonoBehaviour
 		_playBtnIntroTrans.AddSubSubject(playButton.gameObject.GetComponentInChildren(typeof(SpriteText)).gameObject);
 
 		_titleBtnIntroTrans = new EZTransition("TitleTransShow");
-		AnimParams animParamsYX = _titleBtnIntroTrans.AddElement(EZAnimation.ANIM_TYPE.Translate);
-		animParamsYX.delay = 0.5f;
-		animParamsYX.duration = 1.0f;
-		animParamsYX.easing = EZAnimation.EASING_TYPE.ExponentialOut;
-		animParamsYX.mode = EZAnimation.ANIM_MODE.FromTo;
+		AnimParams titleIntroAnim = _titleBtnIntroTrans.AddElement(EZAnimation.ANIM_TYPE.Translate);
+		titleIntroAnim.delay = 0.5f;
+		titleIntroAnim.duration = 1.0f;
+		titleIntroAnim.easing = EZAnimation.EASING_TYPE.ExponentialOut;
+		titleIntroAnim.mode = EZAnimation.ANIM_MODE.FromTo;
 		// The title drops from y 1200 to y 350. The exit sends it back to 1200 from wherever it
 		// stands.
-		animParamsYX.vec = new Vector3(0f, 1200f, 0f);
-		animParamsYX.vec2 = new Vector3(0f, 350f, 0f);
+		titleIntroAnim.vec = new Vector3(0f, 1200f, 0f);
+		titleIntroAnim.vec2 = new Vector3(0f, 350f, 0f);
 
 		_titleBtnIntroTrans.MainSubject = titleButton.gameObject;
 
@@ -152,12 +152,12 @@ public class MainMenu : MonoBehaviour
 		_playBtnExitTrans.AddSubSubject(playButton.gameObject.GetComponentInChildren(typeof(SpriteText)).gameObject);
 
 		_titleBtnExitTrans = new EZTransition("TitleTransHide");
-		AnimParams animParamsYX2 = _titleBtnExitTrans.AddElement(EZAnimation.ANIM_TYPE.Translate);
-		animParamsYX2.delay = 0.25f;
-		animParamsYX2.duration = 0.75f;
-		animParamsYX2.easing = EZAnimation.EASING_TYPE.ExponentialIn;
-		animParamsYX2.mode = EZAnimation.ANIM_MODE.To;
-		animParamsYX2.vec = new Vector3(0f, 1200f, 0f);
+		AnimParams titleExitAnim = _titleBtnExitTrans.AddElement(EZAnimation.ANIM_TYPE.Translate);
+		titleExitAnim.delay = 0.25f;
+		titleExitAnim.duration = 0.75f;
+		titleExitAnim.easing = EZAnimation.EASING_TYPE.ExponentialIn;
+		titleExitAnim.mode = EZAnimation.ANIM_MODE.To;
+		titleExitAnim.vec = new Vector3(0f, 1200f, 0f);
 
 		_titleBtnExitTrans.MainSubject = titleButton.gameObject;
 

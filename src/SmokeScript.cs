@@ -73,8 +73,8 @@ public class SmokeScript : MonoBehaviour {
 				for (int i = 0; i < iterations; i++) {
 					// Particles are spread between the old and new position so fast trails leave
 					// no gaps.
-					float ques = i * frag;
-					emitter.Emit (transform.position + Vector3.Lerp (oldPosition, tempVal.position, ques), Random.onUnitSphere * tempVal.size, 
+					float t = i * frag;
+					emitter.Emit (transform.position + Vector3.Lerp (oldPosition, tempVal.position, t), Random.onUnitSphere * tempVal.size, 
 						      		tempVal.size, Random.Range (emitter.minEnergy*0.5f, emitter.maxEnergy*2), 
 						      		Color.white, 0, Random.Range(-emitter.rndAngularVelocity, emitter.rndAngularVelocity));
 				}
