@@ -2,7 +2,7 @@ using System.Globalization;
 using UnityEngine;
 using Xunit;
 
-// Playing a level: the job through the player on level 1, and the rules it rests on in-process.
+// Playing a level: level 1 flown through the player, and the rules it rests on in-process.
 public class GameTests
 {
 	// From GO: tilt right on the left thruster, then alternate to fly over the gap onto the island.
